@@ -82,6 +82,8 @@ public class CarLockManager : MonoBehaviour
 				unlockPrice.SetActive (false);
 
 				unlockButton.GetComponentInChildren<Text> ().text = "解锁" + price;
+				// The listener Awake may have added already would charge the price a second time.
+				unlockButton.GetComponentInChildren<Button> ().onClick.RemoveAllListeners ();
 				unlockButton.GetComponentInChildren<Button> ().onClick.AddListener (delegate {
 					string number = parent.gameObject.name.Substring (4, 2);
 					Firebase.Analytics.FirebaseAnalytics.LogEvent (

@@ -63,7 +63,7 @@ public class SpinTheWheel : MonoBehaviour
         {
             spinButton.interactable = false;
             SoundManager.instance.PlayButtonSound();
-            string key = "SpinWheelDate_" + System.DateTime.Now.ToString();
+            string key = "SpinWheelDate_" + System.DateTime.Now.Day.ToString();
             int count = PlayerPrefs.GetInt(key, 0);
             if (count >= 10)
             {

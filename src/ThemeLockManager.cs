@@ -113,6 +113,8 @@ public class ThemeLockManager : MonoBehaviour
 				unlockPrice.SetActive (false);
 
 				unlockButton.GetComponentInChildren<Text> ().text = "解锁" + price;
+				// The listener Awake may have added already would charge the price a second time.
+				unlockButton.GetComponentInChildren<Button> ().onClick.RemoveAllListeners ();
 				unlockButton.GetComponentInChildren<Button> ().onClick.AddListener (delegate {
 					int number = int.Parse(parent.gameObject.name.Substring (4, 2));
 					string theme = "USA";

@@ -172,6 +172,8 @@ public class UIManager : MonoBehaviour {
             currentCoins += 15; ;
             PlayerPrefs.SetInt("CoinCount", currentCoins);
             UpdateCoinCount();
+            foreach (CarLockManager lockManager in FindObjectsOfType<CarLockManager>()) lockManager.UpdateUIBtns();
+            foreach (ThemeLockManager lockManager in FindObjectsOfType<ThemeLockManager>()) lockManager.UpdateUIBtns();
         }
     }
 

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PauseButton : MonoBehaviour
+{
+	public GameObject panelOverlay;
+	public GameObject panelCompleted;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RateButtonIOS : MonoBehaviour
+{
+	public void HideButton ()
+	{
+		gameObject.SetActive (false);
+	}
+}
