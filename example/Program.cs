@@ -26,9 +26,12 @@ static class Program
     static GameObject car, coin, finish;
     static int soundsShown, androidShown;
     static List<GameObject> panels = new List<GameObject>();
+    static List<GameObject> selectButtons = new List<GameObject>();
 
     static void Main()
     {
+        // A fixed seed, so that every first run spins the same prizes.
+        UnityEngine.Random.InitState(5);
         Store.prices[Purchaser.kUnlockAll] = "¥25.00";
         Store.prices[Purchaser.kUnlockThemes] = "¥18.00";
         Store.prices[Purchaser.kUnlockCars] = "¥12.00";
@@ -68,9 +71,9 @@ static class Program
             dear.unlockNoMoney.GetComponent<Button>().Click();
             Show(dear.parent.name + " is too dear");
         }
-        Select<CarSelectionManager>();
+        Select();
         Show("A car selected");
-        Select<ThemeSelectionManager>();
+        Select();
         Show("A theme selected");
 
         ui.LoadLevel("1");
@@ -94,16 +97,14 @@ static class Program
         Console.WriteLine("== Back pressed on the main menu: the game quit (" + Application.quit + "), its progress saved");
     }
 
-    // The shown page's select button, on the car or theme screen, after a swipe to the last page
-    // that is open.
-    static void Select<T>() where T : MonoBehaviour
+    // On the car or theme screen: a swipe to the last page that is open, and a click on its select
+    // button.
+    static void Select()
     {
-        T[] open = UnityEngine.Object.FindObjectsOfType<T>().Where(p => Field<GameObject>(p, "selectButton").activeSelf).ToArray();
-        pages.GoToScreen(Array.IndexOf(UnityEngine.Object.FindObjectsOfType<T>(), open.Last()));
-        Field<GameObject>(open.Last(), "selectButton").GetComponent<Button>().Click();
+        GameObject select = selectButtons.Last(button => button.activeSelf);
+        pages.GoToScreen(selectButtons.IndexOf(select));
+        select.GetComponent<Button>().Click();
     }
-
-    static TField Field<TField>(object target, string name) => (TField)target.GetType().GetField(name).GetValue(target);
 
     // Builds the objects of the scene that has just loaded, then sends them Awake, Start and a
     // first Update.
@@ -175,19 +176,20 @@ static class Program
     static void Pages<TSelect, TLock>(params string[] names) where TSelect : MonoBehaviour, new() where TLock : MonoBehaviour, new()
     {
         pages = Make<HorizontalScrollSnap>("Pages");
+        selectButtons.Clear();
         foreach (string name in names)
         {
             TSelect page = Make<TSelect>(name, pages.gameObject);
             TLock lockManager = Make<TLock>(name + "/Lock", page.gameObject);
             Set(page, "lockGO", lockManager.gameObject);
-            Set(page, "selectButton", Panel(name + "/Select", true));
-            Field<GameObject>(page, "selectButton").transform.parent = page.transform;
-            Field<GameObject>(page, "selectButton").AddComponent<Button>();
+            GameObject select = Panel(name + "/Select", true, page.gameObject);
+            select.AddComponent<Button>();
+            selectButtons.Add(select);
+            Set(page, "selectButton", select);
             Set(lockManager, "parent", page);
             foreach (string part in new[] { "unlockPrice", "unlockNoMoney", "unlockButton" })
             {
-                GameObject go = Panel(name + "/" + part, true);
-                go.transform.parent = lockManager.transform;
+                GameObject go = Panel(name + "/" + part, true, lockManager.gameObject);
                 go.AddComponent<Text>();
                 if (part == "unlockButton") go.AddComponent<Button>();
                 Set(lockManager, part, go);
@@ -273,9 +275,10 @@ static class Program
     }
 
     // A panel or button whose showing the printout tells; panels start hidden.
-    static GameObject Panel(string name, bool active = false)
+    static GameObject Panel(string name, bool active = false, GameObject parent = null)
     {
         GameObject panel = new GameObject(name);
+        panel.transform.parent = parent?.transform;
         panel.SetActive(active);
         panels.Add(panel);
         return panel;

@@ -23,7 +23,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass() { }
         public AndroidJavaClass(string className) { }
     }
 }
