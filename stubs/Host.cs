@@ -28,7 +28,7 @@ namespace UnityEngine.SceneManagement
         // The host builds the loaded scene's objects here.
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        static string[] Scenes => Application.buildSettings.Skip(1).ToArray();
+        static readonly string[] Scenes = Application.buildSettings.Skip(1).ToArray();
 
         public static Scene GetActiveScene() => new Scene { name = Scenes[active], buildIndex = active };
 
