@@ -218,16 +218,8 @@ static class Program
     {
         CarInput input = Make<CarInput>("Canvas");
         input.gameObject.AddComponent<Canvas>();
-        gas = Make<EventTrigger>("Gas", input.gameObject);
-        gas.gameObject.tag = "ButtonGameplay";
-        gas.gameObject.AddComponent<Button>();
-        gas.triggers.Add(Entry(EventTriggerType.PointerDown, input.PressGas));
-        gas.triggers.Add(Entry(EventTriggerType.PointerUp, input.ReleaseGas));
-        EventTrigger brake = Make<EventTrigger>("Brake", input.gameObject);
-        brake.gameObject.tag = "ButtonGameplay";
-        brake.gameObject.AddComponent<Button>();
-        brake.triggers.Add(Entry(EventTriggerType.PointerDown, input.PressBrake));
-        brake.triggers.Add(Entry(EventTriggerType.PointerUp, input.ReleaseBrake));
+        gas = GameplayButton("Gas", input, input.PressGas, input.ReleaseGas);
+        GameplayButton("Brake", input, input.PressBrake, input.ReleaseBrake);
         Make<Text>("LevelText").gameObject.tag = "LevelText";
 
         PauseButton pause = Make<PauseButton>("PauseButton");
@@ -260,11 +252,17 @@ static class Program
         endLevel.flagAnimation = Make<Animator>("Flag");
     }
 
-    static EventTrigger.Entry Entry(EventTriggerType type, UnityAction action)
+    // A gameplay button on the Canvas, whose EventTrigger holds and lets go of the pedal.
+    static EventTrigger GameplayButton(string name, CarInput input, UnityAction press, UnityAction release)
     {
-        EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
-        entry.callback.AddListener(action);
-        return entry;
+        EventTrigger trigger = Make<EventTrigger>(name, input.gameObject);
+        trigger.gameObject.tag = "ButtonGameplay";
+        trigger.gameObject.AddComponent<Button>();
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
+        trigger.triggers[0].callback.AddListener(press);
+        trigger.triggers[1].callback.AddListener(release);
+        return trigger;
     }
 
     static T Make<T>(string name, GameObject parent = null) where T : Component, new()
