@@ -3,6 +3,7 @@ using UnityEngine;
 public class DesertRoad : MonoBehaviour
 {
     bool speedChanged;
+    int wheelsOnRoad;
     float carMaxSpeed, maxSpeedReduced;
     CarController carController;
 
@@ -16,6 +17,8 @@ public class DesertRoad : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D other)
     {
+        if (other.gameObject.tag == "Wheel")
+            wheelsOnRoad++;
         if (other.gameObject.tag == "Wheel" && !speedChanged)
         {
             speedChanged = true;
@@ -25,9 +28,8 @@ public class DesertRoad : MonoBehaviour
 
     private void OnCollisionExit2D(Collision2D other)
     {
-        // With two wheels, the first wheel to leave restores full speed even if the other still
-        // touches the road.
-        if (other.gameObject.tag == "Wheel" && speedChanged)
+        // Full speed comes back only when the last wheel on the road leaves it.
+        if (other.gameObject.tag == "Wheel" && --wheelsOnRoad == 0 && speedChanged)
         {
             speedChanged = false;
             carController.maxSpeed = carMaxSpeed;

@@ -63,7 +63,7 @@ public class SpinTheWheel : MonoBehaviour
         {
             spinButton.interactable = false;
             SoundManager.instance.PlayButtonSound();
-            string key = "SpinWheelDate_" + System.DateTime.Now.Day.ToString();
+            string key = "SpinWheelDate_" + System.DateTime.Now.ToString("yyyy-MM-dd");
             int count = PlayerPrefs.GetInt(key, 0);
             if (count >= 10)
             {
@@ -139,7 +139,7 @@ public class SpinTheWheel : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
 
-        int spinCount = PlayerPrefs.GetInt("SpinWheelDate_" + System.DateTime.Now.Day.ToString(), 0);
+        int spinCount = PlayerPrefs.GetInt("SpinWheelDate_" + System.DateTime.Now.ToString("yyyy-MM-dd"), 0);
         Debug.LogError("GiveCoin " + spinCount);
         // The reward spin has already incremented the counter, so 11 here means the spin that
         // stamped the lock date has just finished.
@@ -185,9 +185,8 @@ public class SpinTheWheel : MonoBehaviour
         {
             spinButton.interactable = false;
             SoundManager.instance.PlayButtonSound();
-            // The counter key uses only the day of the month, so it starts again at zero on each
-            // new day.
-            string key = "SpinWheelDate_" + System.DateTime.Now.Day.ToString();
+            // The counter key holds the whole date, so it starts again at zero on each new day.
+            string key = "SpinWheelDate_" + System.DateTime.Now.ToString("yyyy-MM-dd");
             int count = PlayerPrefs.GetInt(key, 0);
             Debug.LogError("spin " + count);
             // The count is read before it is incremented, so the lock date is stamped on the

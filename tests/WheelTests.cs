@@ -7,7 +7,7 @@ using Xunit;
 
 public class WheelTests : SceneTest
 {
-    static readonly string todaysSpins = "SpinWheelDate_" + DateTime.Now.Day;
+    static readonly string todaysSpins = "SpinWheelDate_" + DateTime.Now.ToString("yyyy-MM-dd");
     SpinTheWheel wheel;
 
     Button SpinButton => wheel.GetComponentInChildren<Button>();
@@ -40,6 +40,8 @@ public class WheelTests : SceneTest
     public void AWatchedVideoSpinsTheWheelAndTheEleventhSpinLocksItForHalfADay()
     {
         PlayerPrefs.SetString("SpinWheelDate", new DateTime(2000, 1, 1).ToString());
+        // Spins counted on the same day of the month, a month ago, under the day alone.
+        PlayerPrefs.SetInt("SpinWheelDate_" + DateTime.Now.Day, 11);
         OpenWheel();
         AndroidJavaObject.videoWatched = false;
         SpinButton.Click();
