@@ -10,7 +10,7 @@ public class CarLockManager : MonoBehaviour
 	public CarSelectionManager 		parent;
 
 	private int 					coins;
-	private int						themeNumber;
+	private int						carNumber;
 	private int 					price;
 
 
@@ -18,8 +18,8 @@ public class CarLockManager : MonoBehaviour
 	{
 		Debug.LogError("CarLockManager - Awake - name "+gameObject.name);
 		coins = PlayerPrefs.GetInt ("CoinCount", 0);
-		int.TryParse (parent.gameObject.name.Substring (4, 2), out themeNumber);
-		price = CarSelectionManager.pricing [themeNumber - 1];
+		int.TryParse (parent.gameObject.name.Substring (4, 2), out carNumber);
+		price = CarSelectionManager.pricing [carNumber - 1];
 
 		if (price == 0 || PlayerPrefs.HasKey("CarsPurchased")) {
 			parent.CarUnlocked ();
@@ -69,8 +69,8 @@ public class CarLockManager : MonoBehaviour
 	public void UpdateUIBtns(){
 		Debug.LogError("CarLockManager - UpdateUIBtns - name "+gameObject.name);
 		coins = PlayerPrefs.GetInt ("CoinCount", 0);
-		int.TryParse (parent.gameObject.name.Substring (4, 2), out themeNumber);
-		price = CarSelectionManager.pricing [themeNumber - 1];
+		int.TryParse (parent.gameObject.name.Substring (4, 2), out carNumber);
+		price = CarSelectionManager.pricing [carNumber - 1];
 
 		if (price == 0 || PlayerPrefs.HasKey("CarsPurchased")) {
 			parent.CarUnlocked ();
