@@ -17,7 +17,7 @@ public class UIManager : MonoBehaviour {
     public Button buttonPlayVideo;
     public GameObject IAPPanel;
     public Text coins;
-    public UserData tempX;
+    public UserData userData;
 
     public GameObject parentalGate;
 
@@ -156,7 +156,7 @@ public class UIManager : MonoBehaviour {
 
     void RewardAdWatched()
     {
-        Debug.LogError("xyz - RewardAdWatched " + SceneManager.GetActiveScene().name);
+        Debug.LogError("UIManager - RewardAdWatched " + SceneManager.GetActiveScene().name);
         if (SceneManager.GetActiveScene().name == "DailySpin")
         {
             GameObject.FindGameObjectWithTag("SpinWheel").GetComponent<SpinTheWheel>().RewardAdWatched();
