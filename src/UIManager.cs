@@ -128,23 +128,13 @@ public class UIManager : MonoBehaviour {
     public static double GetDaysPassed()
     {
         today = System.DateTime.Now;
-
-        System.TimeSpan difference = today.Subtract(startDate);
-
-        double daysPassed = difference.TotalDays;
-
-        return daysPassed;
+        return today.Subtract(startDate).TotalDays;
     }
 
     public static double GetHoursPassedSpin()
     {
         today = System.DateTime.Now;
-
-        System.TimeSpan difference = today.Subtract(spinDate);
-
-        double hoursPassed = difference.TotalHours;
-
-        return hoursPassed;
+        return today.Subtract(spinDate).TotalHours;
     }
 
     public void ShowRewardVideoAdDialog()
@@ -169,7 +159,7 @@ public class UIManager : MonoBehaviour {
             tempColor.a = 0f;
             adImage.color = tempColor;
             int currentCoins = PlayerPrefs.GetInt("CoinCount", 0);
-            currentCoins += 15; ;
+            currentCoins += 15;
             PlayerPrefs.SetInt("CoinCount", currentCoins);
             UpdateCoinCount();
             foreach (CarLockManager lockManager in FindObjectsOfType<CarLockManager>()) lockManager.UpdateUIBtns();
@@ -365,7 +355,7 @@ public class UIManager : MonoBehaviour {
     public void BackButtonDailySpinClicked()
     {
         SoundManager.instance.PlayButtonSound();
-        SceneManager.LoadScene(string.Empty + PlayerPrefs.GetString("LastScene", "ThemeSelect"));
+        SceneManager.LoadScene(PlayerPrefs.GetString("LastScene", "ThemeSelect"));
     }
 
     public void RateApp()
