@@ -26,7 +26,7 @@ public class CarSelectionManager : MonoBehaviour
 	void Awake ()
 	{
 		uiManager = GameObject.FindGameObjectWithTag ("UIManager").GetComponent<UIManager>();
-		unlocked = PlayerPrefs.GetInt ("Car" + gameObject.name) == 1 ? true : false;
+		unlocked = PlayerPrefs.GetInt ("Car" + gameObject.name) == 1;
 
 		if (unlocked) {
 			CarUnlocked ();

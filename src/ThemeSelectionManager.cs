@@ -26,7 +26,7 @@ public class ThemeSelectionManager : MonoBehaviour
 	void Awake ()
 	{
 		uiManager = GameObject.FindGameObjectWithTag ("UIManager").GetComponent<UIManager>();
-		unlocked = PlayerPrefs.GetInt ("Theme" + gameObject.name, 0) == 1 ? true : false;
+		unlocked = PlayerPrefs.GetInt ("Theme" + gameObject.name, 0) == 1;
 
 		if (unlocked) {
 			ThemeUnlocked ();
