@@ -14,7 +14,7 @@ public class EndLevel : MonoBehaviour
     private GameObject panelCompleted;
     private Canvas canvas;
     private PauseButton pauseButton;
-    private Rigidbody2D tempBody;
+    private Rigidbody2D wheelBody;
     private WheelJoint2D[] wheelJoints;
     private bool finished;
     public ParticleSystem fireworks;
@@ -86,11 +86,11 @@ public class EndLevel : MonoBehaviour
         // joint i on the car body and there must be at least as many joints as tagged wheels.
         for (int i = 0; i < wheels.Length; i++) 
         {
-            tempBody = wheels[i].GetComponent<Rigidbody2D>();
+            wheelBody = wheels[i].GetComponent<Rigidbody2D>();
             wheelJoints[i].useMotor = false;
-            tempBody.velocity = Vector3.zero;
-            tempBody.angularVelocity = 0f;
-            tempBody.constraints = RigidbodyConstraints2D.FreezeAll;
+            wheelBody.velocity = Vector3.zero;
+            wheelBody.angularVelocity = 0f;
+            wheelBody.constraints = RigidbodyConstraints2D.FreezeAll;
         }
 
         // The body stays kinematic for 0.3 seconds to absorb its momentum, then goes back to being
